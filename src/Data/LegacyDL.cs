@@ -47,8 +47,6 @@ namespace PMT.Data
                 {
                     var _response = Utility.Deserialize<Legacy.LegacyModel.LegacyECAT>(xmlResponse);
                     LogHelper.WriteDebugLog("Method Name : GetProjects()  for Legact Ecat , " + xmlResponse.ToString());
-                    // This exception is raised inside the try, so the catch below also catches it.
-                    // The caller therefore receives the catch's LegacyECatException, not this one.
                     throw new LegacyECatException("Error in LegacyECATIntegration Component : " + _response.errorMessage);
                 }
                 else
@@ -57,12 +55,12 @@ namespace PMT.Data
 
                 }
             }
-            catch (Exception aex)
+            catch (Exception aex) when (!(aex is LegacyECatException))
             {
-                // Every failure, whether a COM fault, a deserialization error or the error-payload
-                // exception above, is logged and replaced by one LegacyECatException. Its text
-                // carries only the caught exception's InnerException, so the original message
-                // reaches the caller only through this debug log.
+                // Every other failure, a COM fault or a deserialization error, is logged and
+                // replaced by one LegacyECatException. Its text carries only the caught exception's
+                // InnerException, so the original message reaches the caller only through this
+                // debug log.
                 LogHelper.WriteDebugLog("Method Name : GetProjects()  for Legact Ecat , " + aex.Message + "--" + aex.InnerException);
                 throw new LegacyECatException("Error in LegacyECATIntegration Component. Detail:" + aex.InnerException);
             }
@@ -102,7 +100,7 @@ namespace PMT.Data
 
                 }
             }
-            catch (Exception aex)
+            catch (Exception aex) when (!(aex is LegacyECatException))
             {
                 LogHelper.WriteDebugLog("Ecat Method Name : GetTags()  for Legact Ecat , " + aex.Message + "--" + aex.InnerException);
                 throw new LegacyECatException("Error in LegacyECATIntegration Component. Detail:" + aex.InnerException);
@@ -133,7 +131,7 @@ namespace PMT.Data
                     return xmlDoc.xml.ToString();
                 }
             }
-            catch (Exception aex)
+            catch (Exception aex) when (!(aex is LegacyECatException))
             {
                 LogHelper.WriteDebugLog("Method Name : GetTagDetail()  for Legact Ecat , " + aex.Message + "--" + aex.InnerException);
                 throw new LegacyECatException("Error in LegacyECATIntegration Component. Detail:" + aex.InnerException);

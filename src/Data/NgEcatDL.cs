@@ -15,6 +15,7 @@ using System.Configuration;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Net.Http.Headers;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -100,12 +101,10 @@ namespace PMT.Data
 
                 }
             }
-            catch (Exception aex)
+            catch (Exception aex) when (!(aex is EcatServiceException))
             {
-                // The catch also receives the EcatServiceException thrown above and replaces it.
-                // The status code is therefore reported as 400, and the description becomes the
-                // inner exception's message or else the exception's own message. The original HTTP
-                // status survives only in the debug log line written before the throw.
+                // Any other failure is reported with code 400, and the description becomes the
+                // inner exception's message or else the exception's own message.
                 LogHelper.WriteDebugLog(aex.InnerException + "  Url:" + BaseAddress + serviceName);
                 throw new EcatServiceException { ErrorCode = 400, ErrorDescription = aex.InnerException != null ? aex.InnerException.Message : aex.Message, HttpStatus = System.Net.HttpStatusCode.BadRequest, ErrorType = aex.GetType().ToString() };
             }
@@ -157,7 +156,7 @@ namespace PMT.Data
                 }
 
             }
-            catch (Exception aex)
+            catch (Exception aex) when (!(aex is EcatServiceException))
             {
                 LogHelper.WriteDebugLog(aex.InnerException + "  Url:" + BaseAddress + serviceName);
                 throw new EcatServiceException { ErrorCode = 400, ErrorDescription = aex.InnerException != null ? aex.InnerException.Message : aex.Message, HttpStatus = System.Net.HttpStatusCode.BadRequest, ErrorType = aex.GetType().ToString() };
@@ -211,10 +210,10 @@ namespace PMT.Data
                 // still code 400.
                 throw new EcatServiceException { ErrorCode = 400, ErrorDescription = "SerializationException\r\n Detail:" + sex.Message, HttpStatus = System.Net.HttpStatusCode.BadRequest, ErrorType = "" };
             }
-            catch (Exception aex)
+            catch (Exception aex) when (!(aex is EcatServiceException))
             {
-                // As in the other helpers, an EcatServiceException raised above is rewrapped here
-                // with code 400. Its message is prefixed with "Error Connecting To Ecat. ".
+                // Any other failure is reported with code 400. Its message is prefixed with
+                // "Error Connecting To Ecat. ".
                 throw new EcatServiceException { ErrorCode = 400, ErrorDescription = "Error Connecting To Ecat. " + aex.Message, HttpStatus = System.Net.HttpStatusCode.BadRequest, ErrorType = aex.GetType().ToString() };
             }
 
