@@ -75,7 +75,8 @@ namespace PMT
 
         public bool IsProjectMappedQ(string ProjectID, string ProjectName)
         {
-            return LoadMappings().Any(m => m.IsActive && m.ProjectId == ProjectID && m.ProjectName == ProjectName);
+            QuoteMapper mapping = GetQuoteMappingByProjectId(ProjectID, ProjectName);
+            return mapping != null && mapping.IsActive;
         }
 
         public bool IsQuoteMappedQ(string HybrisQuoteId)

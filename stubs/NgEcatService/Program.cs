@@ -50,7 +50,8 @@ public static class NgEcatService
 
         app.MapPost("/IntegrationAPI/GetSAPXML", (SapRequest request) =>
         {
-            List<XElement> tags = request.TagIds.Select(id => Projects().SelectMany(p => p.Elements("Tag")).FirstOrDefault(t => (string)t.Attribute("Id") == id)).ToList();
+            List<XElement> catalogTags = Projects().SelectMany(p => p.Elements("Tag")).ToList();
+            List<XElement> tags = request.TagIds.Select(id => catalogTags.FirstOrDefault(t => (string)t.Attribute("Id") == id)).ToList();
             if (tags.Contains(null))
             {
                 return Results.NotFound("Tag not found");
