@@ -60,6 +60,9 @@ namespace PMT.Tests
             Assert.Equal("HP-2", quote.HybrisProjectId);
             Assert.Equal("Q-2", quote.HybrisQuoteId);
             Assert.Equal(new[] { "TT-201/TEMP" }, quote.Tags.Select(t => t.TagName + "/" + t.PDSG));
+
+            List<TagEntity> removedTag = new List<TagEntity> { new TagEntity { TagId = "T-999" } };
+            Assert.Equal(404, Assert.Throws<EcatServiceException>(() => service.GetHybrisXmlByTags("Cooling Tower", removedTag, "HP-2", "Q-2")).ErrorCode);
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 /*
  * Builds the XML command strings that the legacy COM catalog component takes.
- * Values are inserted as given.
+ * Values are inserted as given, except the tag name and PDSG of GetTags, which are XML-escaped.
  */
 namespace PMT.Data
 {
@@ -18,7 +18,7 @@ namespace PMT.Data
 
         internal static string GetTags(string projectName, string TagName, string PDSG, string DataType)
         {
-            return string.Format("<Command Name='GetTagDetail' Project='{0}' DataType='{3}'><Tag PDSG='{2}'>{1}</Tag></Command>", projectName, TagName, PDSG, DataType);
+            return string.Format("<Command Name='GetTagDetail' Project='{0}' DataType='{3}'><Tag PDSG='{2}'>{1}</Tag></Command>", projectName, System.Security.SecurityElement.Escape(TagName), System.Security.SecurityElement.Escape(PDSG), DataType);
         }
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace PMT.Data
                 if (xmlDoc.xml.Contains("errorMessage"))
                 {
                     var _response = Utility.Deserialize<Legacy.LegacyModel.LegacyECAT>(xmlDoc.xml);
-                    LogHelper.WriteDebugLog("Method Name : GetTagDetail()  for Legact Ecat , " + xmlDoc.ToString());
+                    LogHelper.WriteDebugLog("Method Name : GetTagDetail()  for Legact Ecat , " + xmlDoc.xml);
                     throw new LegacyECatException("Error in LegacyECATIntegration Component : " + _response.errorMessage);
                 }
                 else
@@ -155,8 +155,8 @@ namespace PMT.Data
                 {
                     // Each tag becomes one element with its PDSG as an attribute and its NAME as
                     // text. For PDSG "A1" and NAME "T-100" this appends <Tag
-                    // PDSG='A1'>T-100</Tag>. Values are inserted as given, in list order.
-                    tagnames.Append(string.Format("<Tag PDSG='{0}'>{1}</Tag>", tag.PDSG, tag.NAME));
+                    // PDSG='A1'>T-100</Tag>. Values are XML-escaped, in list order.
+                    tagnames.Append(string.Format("<Tag PDSG='{0}'>{1}</Tag>", System.Security.SecurityElement.Escape(tag.PDSG), System.Security.SecurityElement.Escape(tag.NAME)));
                 }
 
                 Command = LegacyCommand.GetHybrisXML(projectName, tagnames.ToString());
