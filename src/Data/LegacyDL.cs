@@ -39,14 +39,14 @@ namespace PMT.Data
                 // signature requires.
                 MSXML2.IXMLDOMDocument2 xmlDoc = ((LegacyToHybrisXFer.LegacyECATPull)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("34AD9AC8-73CB-4B83-8EF4-7257804247B7")))).Pull(ref requestObject);
                 //Deserialize the return xml in project list entity
-                string xmlResponse = xmlDoc.xml.ToString();
+                string xmlResponse = xmlDoc.xml;
                 // Errors are detected by a plain substring search for "errorMessage" anywhere in
                 // the reply. A successful reply whose data happens to contain that text would also
                 // take this branch.
                 if (xmlResponse.Contains("errorMessage"))
                 {
                     var _response = Utility.Deserialize<Legacy.LegacyModel.LegacyECAT>(xmlResponse);
-                    LogHelper.WriteDebugLog("Method Name : GetProjects()  for Legact Ecat , " + xmlResponse.ToString());
+                    LogHelper.WriteDebugLog("Method Name : GetProjects()  for Legact Ecat , " + xmlResponse);
                     throw new LegacyECatException("Error in LegacyECATIntegration Component : " + _response.errorMessage);
                 }
                 else
@@ -82,14 +82,14 @@ namespace PMT.Data
 
                 MSXML2.IXMLDOMDocument2 xmlDoc = ((LegacyToHybrisXFer.LegacyECATPull)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("34AD9AC8-73CB-4B83-8EF4-7257804247B7")))).Pull(ref requestObject);
                 //Deserialize the return xml in tag list entity
-                string xmlResponse = xmlDoc.xml.ToString();
+                string xmlResponse = xmlDoc.xml;
 
                 LogHelper.WriteDebugLog("Ecat Method Name : GetTags() response xml :" + xmlResponse);
 
                 if (xmlResponse.Contains("errorMessage"))
                 {
                     var _response = Utility.Deserialize<Legacy.LegacyModel.LegacyECAT>(xmlResponse);
-                    LogHelper.WriteDebugLog("Ecat Method Name : GetTags()  for Legact Ecat , " + xmlResponse.ToString());
+                    LogHelper.WriteDebugLog("Ecat Method Name : GetTags()  for Legact Ecat , " + xmlResponse);
                     throw new LegacyECatException("Error in LegacyECATIntegration Component : " + _response.errorMessage);
                 }
                 else
@@ -128,7 +128,7 @@ namespace PMT.Data
                 }
                 else
                 {
-                    return xmlDoc.xml.ToString();
+                    return xmlDoc.xml;
                 }
             }
             catch (Exception aex) when (!(aex is LegacyECatException))
