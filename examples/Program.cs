@@ -1,5 +1,5 @@
 /*
- * Calls each job of PMT.IService on the given project and prints what comes back.
+ * Calls each method of PMT.IService on the given project and prints what comes back.
  * Arguments: projectName [projectId] [hybrisProjectId] [hybrisQuoteId]
  */
 using PMT;

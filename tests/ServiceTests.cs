@@ -1,5 +1,5 @@
 /*
- * One test per job of shared/jobs.md through PMT.Service, then the error paths they rest on.
+ * One test per IService task through PMT.Service, then the error paths they rest on.
  */
 using PMT.Model.UI;
 using Pmt.Common;
@@ -21,7 +21,7 @@ namespace PMT.Tests
         }
 
         [Fact]
-        public void Job1_ProjectNotListedByRestCatalog_GetsLegacyTags()
+        public void ProjectNotListedByRestCatalog_GetsLegacyTags()
         {
             bool isXrProject = false;
             TagEntityList tags = service.GetTags("Boiler House", "NOT-LISTED", ref isXrProject);
@@ -33,7 +33,7 @@ namespace PMT.Tests
         }
 
         [Fact]
-        public void Job2_ListedProject_GetsSapSupportedRestTags()
+        public void ListedProject_GetsSapSupportedRestTags()
         {
             bool isXrProject = false;
             TagEntityList tags = service.GetTags("Cooling Tower", "XR-200", ref isXrProject);
@@ -43,7 +43,7 @@ namespace PMT.Tests
         }
 
         [Fact]
-        public void Job3_LegacyTags_GiveQuoteXml()
+        public void LegacyTags_GiveQuoteXml()
         {
             HybrisEntity quote = service.GetHybrisXmlByTags("Boiler House", service.GetTags("Boiler House", ""), "HP-1", "Q-1");
 
@@ -53,7 +53,7 @@ namespace PMT.Tests
         }
 
         [Fact]
-        public void Job4_RestTags_GiveQuoteXml()
+        public void RestTags_GiveQuoteXml()
         {
             HybrisEntity quote = service.GetHybrisXmlByTags("Cooling Tower", service.GetTags("Cooling Tower", "XR-200").Take(1).ToList(), "HP-2", "Q-2");
 
@@ -66,7 +66,7 @@ namespace PMT.Tests
         }
 
         [Fact]
-        public void Job5_Lookup_MatchesProjectIdAndName()
+        public void Lookup_MatchesProjectIdAndName()
         {
             service.QuoteMappingUpdate("HP-1", "Q-1", "XR-200", true, "Quote 1", "Cooling Tower");
 
@@ -76,7 +76,7 @@ namespace PMT.Tests
         }
 
         [Fact]
-        public void Job6_MappedChecks_HoldOnlyWhileActive()
+        public void MappedChecks_HoldOnlyWhileActive()
         {
             service.QuoteMappingUpdate("HP-1", "Q-1", "XR-200", true, "Quote 1", "Cooling Tower");
             Assert.True(service.IsProjectMappedQ("XR-200", "Cooling Tower"));
@@ -90,7 +90,7 @@ namespace PMT.Tests
         }
 
         [Fact]
-        public void Job7_RemovedMapping_IsGone()
+        public void RemovedMapping_IsGone()
         {
             service.QuoteMappingUpdate("HP-1", "Q-1", "XR-200", true, "Quote 1", "Cooling Tower");
             service.QuoteMappingUpdate("HP-3", "Q-3", "", true, "Quote 3", "Boiler House");
@@ -104,7 +104,7 @@ namespace PMT.Tests
         }
 
         [Fact]
-        public void Job8_Update_IsInPlaceAndSurvivesNewService()
+        public void Update_IsInPlaceAndSurvivesNewService()
         {
             service.QuoteMappingUpdate("HP-1", "Q-1", "XR-200", true, "Quote 1", "Cooling Tower");
             service.QuoteMappingUpdate("HP-2", "Q-2", "XR-200", true, "Quote 2", "Cooling Tower");
